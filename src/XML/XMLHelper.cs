@@ -3,6 +3,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using System.Xml.Xsl;
+using System.Globalization;
 
 /// <summary>Namespace con los accesos a los ficheros XML</summary>
 namespace Seldario.Libraries.Helper.XML {
@@ -12,6 +13,8 @@ namespace Seldario.Libraries.Helper.XML {
         private const string cnstStrTrue = "yes";
 		/// <summary>Literal con el valor false en XML</summary>
         private const string cnstStrFalse = "no";
+		/// <summary>Formato de las fechas en XML</summary>
+		private const string cnstStrDateFormat = "dd-MM-yyyy HH:mm:ss";
 
 		/// <summary>Devuelve la cabecera de texto XML</summary>
 		public static string GetHeaderFile() {
@@ -73,16 +76,15 @@ namespace Seldario.Libraries.Helper.XML {
         /// <param name="strAttribute">Atributo a leer</param>
         /// <param name="dtmDefault">Valor cuando no existe el atributo</param>
 		public static DateTime GetAttribute(XmlNode objXMLNode, string strAttribute, DateTime dtmDefault) {
-			// A missing attribute or one that does not parse gives the default. Parsing follows
-			// the current culture, so the day-first text from GetXMLNode may not read back the
-			// same everywhere.
+			// A missing attribute or one that does not parse gives the default. The day-first text
+			// from GetXMLNode is read first; other text follows the current culture.
 			DateTime dtmValue;
 			
 			// Si existe, devuelve el valor solicitado
-			if (objXMLNode.Attributes[strAttribute] == null || !DateTime.TryParse(objXMLNode.Attributes[strAttribute].Value, out dtmValue))
+			if (objXMLNode.Attributes[strAttribute] == null || !TryParseDate(objXMLNode.Attributes[strAttribute].Value, out dtmValue))
 				return dtmDefault;
 			else
-				return Convert.ToDateTime(objXMLNode.Attributes[strAttribute].Value);
+				return dtmValue;
 		}
         /// <summary>Lee un nodo de fecha</summary>
         /// <param name="objXMLNode">Nodo XML</param>
@@ -93,10 +95,16 @@ namespace Seldario.Libraries.Helper.XML {
 			DateTime dtmValue;
 			
 			// Si existe, devuelve el valor solicitado
-			if (!DateTime.TryParse(objXMLNode.InnerText, out dtmValue))
+			if (!TryParseDate(objXMLNode.InnerText, out dtmValue))
 				return dtmDefault;
 			else
-				return Convert.ToDateTime(objXMLNode.InnerText);
+				return dtmValue;
+		}
+		/// <summary>Interpreta una fecha, primero con el formato de GetXMLNode y después con la cultura actual</summary>
+		/// <param name="strValue">Texto de la fecha</param>
+		/// <param name="dtmValue">Fecha leída</param>
+		private static bool TryParseDate(string strValue, out DateTime dtmValue) {
+			return DateTime.TryParseExact(strValue, cnstStrDateFormat, null, DateTimeStyles.AllowWhiteSpaces, out dtmValue) || DateTime.TryParse(strValue, out dtmValue);
 		}
         /// <summary>Lee un nodo de tipo entero</summary>
         /// <param name="objXMLNode">Nodo XML</param>
@@ -136,7 +144,7 @@ namespace Seldario.Libraries.Helper.XML {
 		/// <param name="strName">Nombre del nodo</param>
 		/// <param name="dtmValue">Valor del nodo</param>
 		public static string GetXMLNode(string strName, DateTime dtmValue, bool blnIsCData) {
-			return GetXMLNode(strName, dtmValue.ToString("dd-MM-yyyy HH:mm:ss"), blnIsCData);
+			return GetXMLNode(strName, dtmValue.ToString(cnstStrDateFormat), blnIsCData);
 		}
 		/// <summary>Obtiene el texto de un nodo</summary>
 		/// <param name="strName">Nombre del nodo</param>
