@@ -31,8 +31,9 @@ namespace Seldario.Libraries.Helper.Example {
 
 			// Transforma el XML desde el texto y desde un fichero
 			string strXMLFileName = Path.Combine(strFolder, "data.xml");
-			File.WriteAllText(strXMLFileName, XMLHelper.GetHeaderFile() + strXML);
-			XMLHelper.TransformStringXML(XMLHelper.GetHeaderFile() + strXML, strXSLFileName, Path.Combine(strFolder, "string.html"));
+			string strDocument = XMLHelper.GetHeaderFile() + strXML;
+			File.WriteAllText(strXMLFileName, strDocument);
+			XMLHelper.TransformStringXML(strDocument, strXSLFileName, Path.Combine(strFolder, "string.html"));
 			XMLHelper.TransformFileXML(strXMLFileName, strXSLFileName, Path.Combine(strFolder, "file.html"));
 
 			// Genera la página HTML
