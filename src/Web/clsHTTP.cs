@@ -44,8 +44,10 @@ namespace Seldario.Libraries.Helper.Web {
 
 			// Any exception from the request, the response or the file write is caught below. With
 			// a callback it is reported as blnError true plus the message; without one it is
-			// rethrown. A callback that throws after a successful download is caught here too, so
-			// it is called a second time with blnError true.
+			// rethrown. A callback that throws after a successful download is not called again, and
+			// its exception goes no further.
+			bool blnDownloaded = false;
+
 			try {
 				// Crea la estrutura del proxy
 				WebProxy objProxy;
@@ -83,15 +85,17 @@ namespace Seldario.Libraries.Helper.Web {
 					objResponse.Close();
 				}
 				// Lanza el proceso final
+				blnDownloaded = true;
 				if (objParameters.FunctionCallback != null)
 					// Lanza el proceso final
 					objParameters.FunctionCallback(objParameters.LocalFileName, false, "");
 			} catch (Exception objException) {
 				// Lanza un error
-				if (objParameters.FunctionCallback != null)
-					// Lanza el proceso final
-					objParameters.FunctionCallback(objParameters.LocalFileName, true, objException.Message);
-				else
+				if (objParameters.FunctionCallback != null) {
+					// Lanza el proceso final si el error es de la descarga y no del callback
+					if (!blnDownloaded)
+						objParameters.FunctionCallback(objParameters.LocalFileName, true, objException.Message);
+				} else
 					throw objException;
 			}
 		}

@@ -190,17 +190,19 @@ namespace Seldario.Libraries.Helper.XML {
 				objWriter.Close();
 			}
 
-			// Procesa el fichero XML
-			XMLHelper.TransformFileXML(strTempFileName, strXSLFileName, strTargetFileName);
-
-			// Borra el fichero temporal
 			try {
-				// The attributes are reset so a read-only temp file can still be deleted. A failed
-				// delete is ignored and leaves the file behind. If the transform throws, this
-				// block is never reached and the temp file stays.
-				File.SetAttributes(strTempFileName, FileAttributes.Normal);
-				File.Delete(strTempFileName);
-			} catch { }
+				// Procesa el fichero XML
+				XMLHelper.TransformFileXML(strTempFileName, strXSLFileName, strTargetFileName);
+			} finally {
+				// Borra el fichero temporal
+				try {
+					// The attributes are reset so a read-only temp file can still be deleted. A failed
+					// delete is ignored and leaves the file behind. If the transform throws, the temp
+					// file is still deleted and the error goes on to the caller.
+					File.SetAttributes(strTempFileName, FileAttributes.Normal);
+					File.Delete(strTempFileName);
+				} catch { }
+			}
 		}
 		/// <summary>Procesa el XML con un fichero XSL y lo graba</summary>
 		/// <param name="strXMLFileName">Fuente XML</param>

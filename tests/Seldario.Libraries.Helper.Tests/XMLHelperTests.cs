@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using Xunit;
@@ -25,9 +26,10 @@ namespace Seldario.Libraries.Helper.Tests {
 			Assert.Equal("say 'hi'", XMLHelper.Format("say \"hi\""));
 		}
 
-		/// <summary>Los valores escritos se leen de nuevo, y los que faltan dan su valor por defecto</summary>
+		/// <summary>Los valores escritos se leen de nuevo, también en una cultura que pone el mes delante, y los que faltan dan su valor por defecto</summary>
 		[Fact]
 		public void LoadXMLNode_ReadsBackWrittenValuesAndDefaults() {
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			string strXML = "<data name='Ñandú' count='7' flag='yes' when='" + dtmDate.ToString("dd-MM-yyyy HH:mm:ss") + "'>"
 				+ XMLHelper.GetXMLNode("count", 42, true) + XMLHelper.GetXMLNode("when", dtmDate, false)
 				+ XMLHelper.GetXMLNode("flag", false, false) + "</data>";

@@ -54,6 +54,19 @@ namespace Seldario.Libraries.Helper.Tests {
 				(string strFileName, bool blnError, string strError) = DownloadWithCallback(strURL + "missing.txt");
 				Assert.Equal((strLocalFileName, true), (strFileName, blnError));
 				Assert.Contains("404", strError);
+				// Un callback que falla tras una descarga correcta no se llama de nuevo con error
+				using (ManualResetEventSlim objFirst = new ManualResetEventSlim(), objSecond = new ManualResetEventSlim()) {
+					new clsHTTP().Download(new clsProxy(), strURL + "file.txt", strLocalFileName, (strFileName, blnError, strError) => {
+						if (objFirst.IsSet) {
+							objSecond.Set();
+							return;
+						}
+						objFirst.Set();
+						throw new InvalidOperationException("Error del callback");
+					});
+					Assert.True(objFirst.Wait(TimeSpan.FromSeconds(30)));
+					Assert.False(objSecond.Wait(TimeSpan.FromSeconds(1)));
+				}
 			}
 		}
 
