@@ -223,15 +223,15 @@ namespace Seldario.Libraries.Helper.XML {
 		/// <param name="blnAddHeader">Indica si se añade el cabecero XML</param>
 		public static XmlNode LoadXMLNode(string strXML, string strName, bool blnAddHeader) {
 			// Carga el elemento XML
-			XmlDocument objNode = new XmlDocument();
+			XmlDocument objDocument = new XmlDocument();
 			// Evita la resolución de entidades externas
-			objNode.XmlResolver = null;
+			objDocument.XmlResolver = null;
 			// Añade la cabecera si está indicado
 			if (blnAddHeader) strXML = XMLHelper.GetHeaderFile() + strXML;
 			// Carga el contenido
-			objNode.LoadXml(strXML);
+			objDocument.LoadXml(strXML);
 			// Busca el nombre del nodo
-			foreach (XmlNode objValue in objNode.ChildNodes) {
+			foreach (XmlNode objValue in objDocument.ChildNodes) {
 				// Only top-level nodes are searched, so strName must be the root element's
 				// qualified name. The XML declaration's name is "xml". The first match is
 				// returned, null if none. With blnAddHeader true, the text must not already start
