@@ -119,7 +119,7 @@ namespace Seldario.Libraries.Helper.XML {
 			if (!int.TryParse(objXMLNode.InnerText, out intValue))
 				return intDefault;
 			else
-				return int.Parse(objXMLNode.InnerText);
+				return intValue;
 		}
         /// <summary>Devuelve el atributo booleano</summary>
         /// <param name="objXMLNode">Nodo XML</param>
