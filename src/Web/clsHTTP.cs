@@ -84,8 +84,8 @@ namespace Seldario.Libraries.Helper.Web {
 					}
 					objResponse.Close();
 				}
-				// Lanza el proceso final
 				blnDownloaded = true;
+				// Lanza el proceso final
 				if (objParameters.FunctionCallback != null)
 					// Lanza el proceso final
 					objParameters.FunctionCallback(objParameters.LocalFileName, false, "");
